@@ -62,6 +62,8 @@ public class AdsManager : MonoBehaviour
     void Start()
     {
         MobileAds.Initialize(appId);
+        RequestBannerAD();
+        RequestInterstitial();
         rewardBasedVideo = RewardBasedVideoAd.Instance;
         RequestRewardBasedVideo();
         rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;

@@ -43,7 +43,7 @@ public class CarsController : MonoBehaviour
 	{	
 		// The arena shrinks and the clock runs only while a round is live and the time has not run
 		// out.
-		if (GameManager.Instance.gameState != GameState.GameStateReadying && GameManager.Instance.gameState != GameState.GameStateRewardAd && GameManager.Instance.gameState != GameState.GameStateIdle && GameManager.Instance.timeUp == false){
+		if (GameManager.Instance.gameState != GameState.GameStateReadying && GameManager.Instance.gameState != GameState.GameStateRewardAd && GameManager.Instance.gameState != GameState.GameStateWaiting && GameManager.Instance.timeUp == false){
 			Vector3 originSCale = mapBox.transform.localScale;
 			// Shrinks x and z by mapScaleRate of the original size per second until both reach
 			// mapMinScale, e.g. rate 0.05 takes 20 seconds for the full original size. The navmesh

@@ -67,12 +67,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// One round per pass: wait, ready, play, end, result. Then the loop starts itself again for
-    /// the next round.
+    /// One round per pass: wait, ready, play, end, result. Then the loop starts itself again by
+    /// name for the next round, so that StopCoroutine("GameLoop") can stop it.
     /// </summary>
     IEnumerator GameLoop()
     {
         yield return StartCoroutine(RoundWaiting());
+        if (gameMode == GameMode.GameModeArena1)
+        {
+            yield return StartCoroutine(RoundRewardAD());
+        }
         yield return StartCoroutine(RoundReadying());
         yield return StartCoroutine(RoundPlaying());
         yield return StartCoroutine(RoundEnding());
@@ -80,7 +84,7 @@ public class GameManager : MonoBehaviour
         // Passing null plays a rewarded video, if one is loaded, with no reward action.
         AdsManager._inst.ShowRewardVideo(null);
         SaveManager.Instance.SaveGameModeNormalCountIncrease();
-        StartCoroutine(GameLoop());
+        StartCoroutine("GameLoop");
     }
 
 
@@ -242,7 +246,9 @@ public class GameManager : MonoBehaviour
         List<CarInfoItem> carInfoUsed = new List<CarInfoItem>();
         // Each AiCars child is a spawn marker. A car is placed at its local position and starts
         // inactive.
-        for (int i = 0; i < aiCarsPositions.childCount; ++i)
+        // The markers are counted once: each new car is added under AiCars too.
+        int markerCount = aiCarsPositions.childCount;
+        for (int i = 0; i < markerCount; ++i)
         {
             Transform targetPos = aiCarsPositions.GetChild(i);
             GameObject aiCar = Instantiate(aiCarPrefab, aiCarsPositions);

@@ -20,6 +20,7 @@ public class PlayerCar : Car
 	[Header("玩家在竖直方向上的偏移量")]
 	public float cameraOffset = -1;
 	Vector3 offset;
+	IEnumerator hiddenTip;
 
 	protected override void Start()
 	{
@@ -90,13 +91,16 @@ public class PlayerCar : Car
 	protected override void AddScore(int targetKillNumber, Car targetCar)
 	{
 		base.AddScore(targetKillNumber, targetCar);
-		// A new iterator is passed here, so the hide coroutine already running is not stopped, and
-		// an older one can hide a newer tip early.
-		StopCoroutine(DelayHiddenTip());
+		// Stops the hide that is already running, so an older one cannot hide a newer tip early.
+		if (hiddenTip != null)
+		{
+			StopCoroutine(hiddenTip);
+		}
 		killTipGameObject.GetComponent<TextMesh>().text = "+" + (GameManager.Instance.gameMode == GameMode.GameModeArena1 ? 1 : targetKillNumber);
 		killTipGameObject.SetActive(true);
 		carsController.killCarInfoList.Add(targetCar.carInfoItem);
-		StartCoroutine(DelayHiddenTip());
+		hiddenTip = DelayHiddenTip();
+		StartCoroutine(hiddenTip);
 	}
 
 	protected override void OnCarCollision(Vector3 collisionPoint, float targetMess)

@@ -87,6 +87,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 
         isNoAds = true;
          PlayerPrefs.SetString("noads", "true");
+        AdsManager._inst.noadsIapSucss();
        
         return PurchaseProcessingResult.Complete;
     }

@@ -17,6 +17,7 @@ public class RewardADUI : MonoBehaviour
     public void YesAction()
     {
         waitingReward = true;
+        AdsManager._inst.ShowRewardVideo(() => BeginGame(2));
     }
 
     public void NoAction()

@@ -125,7 +125,7 @@ public class UIManager : MonoBehaviour
 
     public void ToggleLoading(bool show)
     {
-        hud.GetComponent<HUDUI>().ToggleVisible(show, HUDCategory.HUDCategoryWaiting);
+        hud.GetComponent<HUDUI>().ToggleVisible(show, HUDCategory.HUDCategoryNormal);
     }
 
     public void ShowHud(HUDCategory complete)

@@ -1,0 +1,5 @@
+public enum AICarMoveType
+{
+    AICarMoveTypeFollow,    //追击
+    AICarMoveTypeWander     //游走
+}

@@ -1,0 +1,6 @@
+public enum HUDCategory
+{
+    HUDCategoryNormal,  //loading
+    HUDCategorySuccess, //成功
+    HUDCategoryFail     //失败
+}
