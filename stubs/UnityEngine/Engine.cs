@@ -29,7 +29,11 @@ namespace UnityEngine
         /// <summary>Drops the whole scene and the engine's state, as a restart does; saved PlayerPrefs stay on disk.</summary>
         public static void Reset()
         {
-            foreach (var g in objects) g.destroyed = true;
+            foreach (var g in objects)
+            {
+                g.destroyed = true;
+                g.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear(); coroutines.Clear(); destroys.Clear(); resources.Clear();
             Physics.Clear();
             Time.time = fixedTime = 0;
