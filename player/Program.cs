@@ -94,7 +94,7 @@ public static class Program
         foreach (var car in controller == null ? new GameObject[0] : controller.cars.Where(c => c != null).ToArray())
         {
             var c = car.GetComponent<Car>();
-            output.WriteLine("  car " + (c.carInfoItem == null ? car.name : c.carInfoItem.Name) + (car.activeSelf ? "" : " (not in yet)")
+            output.WriteLine("  car " + (string.IsNullOrEmpty(c.carInfoItem?.Name) ? car.name : c.carInfoItem.Name) + (car.activeSelf ? "" : " (not in yet)")
                 + ": position " + car.transform.position + ", scale " + car.transform.localScale.x.ToString("F2", CultureInfo.InvariantCulture)
                 + ", kills " + (c.carInfoItem == null ? 0 : c.carInfoItem.killed) + ", lives " + c.leftLife + (c.GetWillDie() ? ", falling" : ""));
         }

@@ -59,6 +59,31 @@ public class CarTests
     }
 
     [Fact]
+    public void ThePlayersKillTipShowsTheScoreAndHidesTwoSecondsAfterTheLastKill()
+    {
+        Play.Start();
+        Play.StartRound();
+        Play.Run("wait 2");
+        var player = Play.Cars.playerCar.GetComponent<PlayerCar>();
+        var cars = AiCars();
+        Bump(player, cars[0]);
+        cars[0].CarWillExit();
+        // 玩家回到地图中心，免得自己开出地图
+        player.transform.position = Vector3.zero;
+        Assert.True(player.killTipGameObject.activeSelf);
+        Assert.Equal("+1", player.killTipGameObject.GetComponent<TextMesh>().text);
+        Play.Run("wait 1.5");
+        Bump(player, cars[1]);
+        cars[1].CarWillExit();
+        player.transform.position = Vector3.zero;
+        Play.Run("wait 1");
+        Assert.True(player.killTipGameObject.activeSelf);
+        Play.Run("wait 1.1");
+        Assert.False(player.killTipGameObject.activeSelf);
+        Assert.Equal(2, GameManager.Instance.GetKillNum());
+    }
+
+    [Fact]
     public void InTheArenaACarWithTwoLivesRevivesOnceOnTheMapAndStaysListed()
     {
         Play.Start();
