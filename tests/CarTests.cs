@@ -6,6 +6,15 @@ public class CarTests
 {
     static Car[] AiCars() => Play.Cars.cars.Where(c => c != Play.Cars.playerCar).Select(c => c.GetComponent<Car>()).ToArray();
 
+    /// <summary>A normal round two seconds into play, when every AI car is in.</summary>
+    static Car[] Playing()
+    {
+        Play.Start();
+        Play.StartRound();
+        Play.Run("wait 2");
+        return AiCars();
+    }
+
     /// <summary>Puts the hitter against the other car so they touch on the next physics step.</summary>
     static void Bump(Car hitter, Car other, float side = 1)
     {
@@ -16,10 +25,7 @@ public class CarTests
     [Fact]
     public void ACarPushedOffTheMapIsOutAndTheCarThatHitItLastScoresOnceAndGrows()
     {
-        Play.Start();
-        Play.StartRound();
-        Play.Run("wait 2");
-        var cars = AiCars();
+        var cars = Playing();
         Car hitter = cars[0], first = cars[1], victim = cars[2];
         Bump(first, victim, -1);
         Bump(hitter, victim);
@@ -43,10 +49,7 @@ public class CarTests
     [Fact]
     public void TheHeavierCarIsPushedLessAndAKillWorthTheVictimsKillsPlusOne()
     {
-        Play.Start();
-        Play.StartRound();
-        Play.Run("wait 2");
-        var cars = AiCars();
+        var cars = Playing();
         Car heavy = cars[0], light = cars[1], victim = cars[2];
         heavy.GetComponent<Rigidbody>().mass = 2;
         victim.carInfoItem.killed = 2;
@@ -61,11 +64,8 @@ public class CarTests
     [Fact]
     public void ThePlayersKillTipShowsTheScoreAndHidesTwoSecondsAfterTheLastKill()
     {
-        Play.Start();
-        Play.StartRound();
-        Play.Run("wait 2");
+        var cars = Playing();
         var player = Play.Cars.playerCar.GetComponent<PlayerCar>();
-        var cars = AiCars();
         Bump(player, cars[0]);
         cars[0].CarWillExit();
         // 玩家回到地图中心，免得自己开出地图
