@@ -60,8 +60,7 @@ namespace UnityEngine
             inside.Clear();
         }
 
-        static List<T> Live<T>() where T : Component =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToList();
+        static List<T> Live<T>() where T : Component => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList();
 
         internal static void Step(float dt)
         {
