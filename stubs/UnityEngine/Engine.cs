@@ -366,7 +366,7 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>Where PlayerPrefs are kept; the host may point it elsewhere.</summary>
-        public static string persistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "bumper-arena");
+        public static string persistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "bumper-arena");
 
         public static void Quit() => PlayerPrefs.Save();
     }
