@@ -173,6 +173,7 @@ public static class Scene
         w.levelUpObj = Ui("LevelUp", waiting.transform);
         w.gradeText = Label("Grade", w.levelUpObj.transform, "", typeof(Outline));
         w.levelUpObj.SetActive(false);
+        w.nameObj = Ui("Name", waiting.transform, typeof(InputField));
 
         var reward = Ui("RewardADUI", null, typeof(RewardADUI));
         reward.GetComponent<RewardADUI>().watchBtn = Ui("Watch", reward.transform, typeof(Button));

@@ -10,6 +10,13 @@ public class WaitingUI : MonoBehaviour
     public GameObject levelUpObj;
     [Header("段位")]
     public GameObject gradeText;
+    [Header("玩家名字")]
+    public GameObject nameObj;
+
+    void Start()
+    {
+        nameObj.GetComponent<InputField>().text = SaveManager.Instance.playerName;
+    }
 
     /// <summary>
     /// The ready flag is set after the mode so the countdown starts with the normal mode already
@@ -17,12 +24,14 @@ public class WaitingUI : MonoBehaviour
     /// </summary>
     public void StartAction()
     {
+        SaveManager.Instance.SavePlayerName(nameObj.GetComponent<InputField>().text);
         GameManager.Instance.gameMode = GameMode.Personal;
         UIManager.Instance.hasReady = true;
     }
 
     public void ArenaAction()
     {
+        SaveManager.Instance.SavePlayerName(nameObj.GetComponent<InputField>().text);
         UIManager.Instance.ShowArenaList();
     }
 

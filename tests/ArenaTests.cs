@@ -10,7 +10,7 @@ public class ArenaTests
     static void ToRewardOffer()
     {
         Play.Start();
-        Play.Run("press WaitingUI.ArenaAction");
+        Play.Run("type WaitingUI.nameObj Rosa", "press WaitingUI.ArenaAction");
         Assert.False(Play.Live<WaitingUI>() != null);
         Play.Run("press ArenaListUI.ArenaTimeLimitAction", "wait 0.1");
         Assert.Equal(GameMode.GameModeArena1, GameManager.Instance.gameMode);
@@ -59,6 +59,7 @@ public class ArenaTests
             .Select(i => int.Parse(rows.Find("Item" + i + "/Killed").GetComponent<Text>().text)).ToList();
         Assert.Equal(kills.OrderByDescending(k => k), kills);
         Assert.Equal(GameManager.Instance.GetReportInfo().Max(c => c.killed), kills[0]);
+        Assert.Contains("Rosa", Enumerable.Range(0, kills.Count).Select(i => rows.Find("Item" + i + "/Name").GetComponent<Text>().text));
         Play.Run("press ArenaResult.ContinueAction", "wait 0.1");
         Assert.Equal(GameState.GameStateWaiting, Play.State);
     }

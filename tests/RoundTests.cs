@@ -102,7 +102,7 @@ public class RoundTests
     public void ProgressSurvivesARestart()
     {
         Play.Start();
-        Play.Run("press WaitingUI.NextSkinAction", "type DebugGMUI.levelObj 2", "press DebugGMUI.LevelChangeAction", "wait 0.1");
+        Play.Run("type WaitingUI.nameObj Rosa", "press WaitingUI.NextSkinAction", "type DebugGMUI.levelObj 2", "press DebugGMUI.LevelChangeAction", "wait 0.1");
         Play.StartRound();
         Play.Run("press DebugGMUI.VictoryAction");
         Play.Until(() => Play.State == GameState.GameStateResult);
@@ -111,6 +111,7 @@ public class RoundTests
         Application.Quit();
         Play.Start(keepSave: true);
         Assert.Equal(2, SaveManager.Instance.playerSkin);
+        Assert.Equal("Rosa", Play.Live<WaitingUI>().nameObj.GetComponent<InputField>().text);
         Assert.Equal(2, SaveManager.Instance.playerLevel);
         Assert.Equal(kills, SaveManager.Instance.killCount);
         Assert.Equal(level, SaveManager.Instance.scenesIndex);
