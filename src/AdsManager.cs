@@ -181,8 +181,8 @@ public class AdsManager : MonoBehaviour
     public void ShowInterstitialAd()
     {
         Debug.Log("显示插屏：" + isInterstitialLoaded);
-        // Shows nothing if no interstitial has finished loading.
-        if (interstitial.IsLoaded())
+        // Shows nothing if no interstitial was requested (no-ads) or none has finished loading.
+        if (interstitial != null && interstitial.IsLoaded())
         {
             interstitial.Show();
         }

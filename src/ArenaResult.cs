@@ -33,6 +33,8 @@ public class ArenaResult : MonoBehaviour
             Destroy(scrollContent.transform.GetChild(i).gameObject);
 
         }
+        // Detached now, so Update neither counts nor finds the old rows before they are gone.
+        scrollContent.transform.DetachChildren();
         // 添加新的
         var reportInfo = GameManager.Instance.GetReportInfo();
         //以killed为主要关键排序从大到小 如果遇到相等 则看后面条件
@@ -67,8 +69,7 @@ public class ArenaResult : MonoBehaviour
         //填充最新数据
         for (int i = 0; i < itemNum; i++)
         {
-            // Right after OnEnable, deferred-destroyed old rows share these names, so Find may
-            // return a stale row for one frame.
+            // OnEnable detached the old rows, so each name finds the new row.
             var itemRoot = scrollContent.transform.Find("Item" + i);
             if (i < reportInfo.Count)
             {

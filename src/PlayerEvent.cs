@@ -43,8 +43,8 @@ public class PlayerEvent : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		}
 		else
 		{
-			// Returns zero when the pointer is not over a UI rect.
-			return Vector3.zero;
+			// Off any UI rect the point is taken on this panel's plane, so the drag keeps its start.
+			parentT = transform as RectTransform;
 		}
 		Vector3 p;
 		//屏幕转局部坐标

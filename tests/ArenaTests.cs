@@ -60,6 +60,12 @@ public class ArenaTests
         Assert.Equal(kills.OrderByDescending(k => k), kills);
         Assert.Equal(GameManager.Instance.GetReportInfo().Max(c => c.killed), kills[0]);
         Assert.Contains("Rosa", Enumerable.Range(0, kills.Count).Select(i => rows.Find("Item" + i + "/Name").GetComponent<Text>().text));
+        // 结果页重新打开时，新的一组行在同一帧就填好
+        var board = Play.Live<ArenaResult>().gameObject;
+        board.SetActive(false);
+        board.SetActive(true);
+        Engine.Frame();
+        Assert.True(rows.Find("Item0").gameObject.activeSelf);
         Play.Run("press ArenaResult.ContinueAction", "wait 0.1");
         Assert.Equal(GameState.GameStateWaiting, Play.State);
     }

@@ -54,6 +54,7 @@ public class ServiceTests
         Play.Start(keepSave: true);
         Assert.Equal(banners, BannerView.Shown);
         Assert.True(PurchaseManager.isNoAds);
+        AdsManager._inst.ShowInterstitialAd();
     }
 
     [Fact]

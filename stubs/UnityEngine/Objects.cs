@@ -201,6 +201,11 @@ namespace UnityEngine
             Engine.Refresh(gameObject);
         }
 
+        public void DetachChildren()
+        {
+            foreach (var child in children.ToList()) child.SetParent(null);
+        }
+
         /// <summary>Finds a child by name, or by a path such as "a/b"; inactive children count.</summary>
         public Transform Find(string path)
         {
