@@ -114,7 +114,7 @@ public class UIManager : MonoBehaviour
         for (int i = 0; i < actives.Count; i++)
         {
             GameObject activeA = actives[i];
-            GameObject activeObj = (GameObject)Instantiate(activeA);
+            GameObject activeObj = Instantiate(activeA);
             // Clones get the prefab's name instead of the "(Clone)" suffix, so the name comparison
             // still matches on the next state change.
             activeObj.name = activeA.name;
@@ -155,7 +155,7 @@ public class UIManager : MonoBehaviour
             ui.gameObject.SetActive(false);
             // This only opens while a waiting screen exists. Calling it twice replaces the stored
             // reference and leaves the first list undestroyed.
-            arenaListObj = (GameObject)Instantiate(Resources.Load<GameObject>("Prefab/UI/ArenaList"));
+            arenaListObj = Instantiate(Resources.Load<GameObject>("Prefab/UI/ArenaList"));
         }
     }
 

@@ -8,9 +8,9 @@ public class Util  {
     public static Vector3 GetForceByAngles(float angles = 0, float force = 0)
     {
         float rad = angles * Mathf.Deg2Rad;
-		float z = (float)(force * Mathf.Sin(rad));
-		float y = (float)(force * Mathf.Cos(rad));
-        return new Vector3(z, 0, y);
+		float x = force * Mathf.Sin(rad);
+		float z = force * Mathf.Cos(rad);
+        return new Vector3(x, 0, z);
     }
 
     /// <summary>
