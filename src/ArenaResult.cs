@@ -45,7 +45,6 @@ public class ArenaResult : MonoBehaviour
             var itemRoot = Instantiate(Resources.Load<GameObject>("Prefab/UI/Item/ReportItem"), scrollContent.transform);
             itemRoot.SetActive(false);
             itemRoot.name = "Item" + i;
-            var carInfo = reportInfo[i];
         }
         pannelObj.SetActive(false);
         StartCoroutine(DelayVisiblePannel());

@@ -140,16 +140,10 @@ public class GameManager : MonoBehaviour
     IEnumerator RoundPlaying()
     {
         UpdateGameState(GameState.GameStatePlaying);
-        DateTime gameBeginTime = DateTime.Now;
         while (!carsController.GameOver())
         {
             yield return null;
         } 
-        DateTime datetimeNow = DateTime.Now;//获取当前时间
-
-        TimeSpan ts1 = new TimeSpan(datetimeNow.Ticks);
-        TimeSpan ts2 = new TimeSpan(gameBeginTime.Ticks);
-        TimeSpan tsTemp = ts1.Subtract(ts2).Duration();//获得两个时间的差值
     }
 
     IEnumerator RoundEnding()
@@ -176,7 +170,6 @@ public class GameManager : MonoBehaviour
         GameCenterManager.ReportScore(SaveManager.Instance.killCount);
         if (carsController.Victory())
         {
-            int playerLevel = SaveManager.Instance.playerLevel;
             int nextLevel = SaveManager.Instance.playerLevel + 1;
             // At the top level no next entry exists, so the level stays as it is.
             var levelItem = CarLevelItem.GetCarLevel(nextLevel);

@@ -82,7 +82,6 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
         UIManager.Instance.ToggleLoading(false);
         UIManager.Instance.ShowHud(HUDCategory.HUDCategorySuccess);
         Debug.Log("购买成功！");
-        var product = e.purchasedProduct.definition.id;
 
 
         isNoAds = true;
