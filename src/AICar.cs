@@ -244,7 +244,7 @@ public class AICar : Car
     /// <summary>
     /// The agent is stopped first so the base physics response is not overridden by navigation.
     /// </summary>
-    protected override void OnCarCollision(Vector3 collisionPoint, float targetMess)
+    protected override void OnCarCollision(Vector3 collisionPoint, float targetMass)
     {
         //碰撞到目标之后，停止导航
         navMeshAgent.speed = 0;
@@ -253,7 +253,7 @@ public class AICar : Car
         navMeshAgent.enabled = false;
 
         //父类先处理
-        base.OnCarCollision(collisionPoint, targetMess);
+        base.OnCarCollision(collisionPoint, targetMass);
 
         //目标置空
         target = null;
@@ -266,7 +266,7 @@ public class AICar : Car
         }
 
         //如果大于对方，继续前进
-        if (this.rb.mass > targetMess)
+        if (this.rb.mass > targetMass)
         {
             // The heavier car keeps its current course.
             return;

@@ -119,11 +119,11 @@ public class Car : MonoBehaviour
     /// Pushes the car away from the point, harder the heavier the other car is against its own
     /// mass, and takes control from it for pushTime.
     /// </summary>
-    protected virtual void OnCarCollision(Vector3 collisionPoint, float targetMess)
+    protected virtual void OnCarCollision(Vector3 collisionPoint, float targetMass)
     {
         Vector3 direction = transform.position - collisionPoint;
         direction.y = 0;
-        rb.velocity = direction.normalized * pushForce * targetMess / rb.mass;
+        rb.velocity = direction.normalized * pushForce * targetMass / rb.mass;
         disableAuto = true;
         pushLeftTime = pushTime;
     }

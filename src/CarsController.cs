@@ -44,12 +44,12 @@ public class CarsController : MonoBehaviour
 		// The arena shrinks and the clock runs only while a round is live and the time has not run
 		// out.
 		if (GameManager.Instance.gameState != GameState.GameStateReadying && GameManager.Instance.gameState != GameState.GameStateRewardAd && GameManager.Instance.gameState != GameState.GameStateWaiting && GameManager.Instance.timeUp == false){
-			Vector3 originSCale = mapBox.transform.localScale;
+			Vector3 currentScale = mapBox.transform.localScale;
 			// Shrinks x and z by mapScaleRate of the original size per second until both reach
 			// mapMinScale, e.g. rate 0.05 takes 20 seconds for the full original size. The navmesh
 			// is rebuilt only while shrinking.
-			if (cars.Count > 1 && (originSCale.x > originMapScale.x * GameManager.Instance.mapMinScale.x || originSCale.z > originMapScale.z * GameManager.Instance.mapMinScale.z)){
-				mapBox.transform.localScale = new Vector3(originSCale.x - Time.deltaTime * originMapScale.x * GameManager.Instance.mapScaleRate, originSCale.y, originSCale.z - Time.deltaTime * originMapScale.z * GameManager.Instance.mapScaleRate);
+			if (cars.Count > 1 && (currentScale.x > originMapScale.x * GameManager.Instance.mapMinScale.x || currentScale.z > originMapScale.z * GameManager.Instance.mapMinScale.z)){
+				mapBox.transform.localScale = new Vector3(currentScale.x - Time.deltaTime * originMapScale.x * GameManager.Instance.mapScaleRate, currentScale.y, currentScale.z - Time.deltaTime * originMapScale.z * GameManager.Instance.mapScaleRate);
 				localNavMesh.disableDymicNavMesh = false;
 			}else{
 				localNavMesh.disableDymicNavMesh = true;

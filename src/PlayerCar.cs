@@ -103,9 +103,9 @@ public class PlayerCar : Car
 		StartCoroutine(hiddenTip);
 	}
 
-	protected override void OnCarCollision(Vector3 collisionPoint, float targetMess)
+	protected override void OnCarCollision(Vector3 collisionPoint, float targetMass)
 	{
-		base.OnCarCollision(collisionPoint, targetMess);
+		base.OnCarCollision(collisionPoint, targetMass);
 		if (SaveManager.Instance.disableShake == false){
 			NativeBridge.Virbration(100);
 		}
@@ -180,12 +180,12 @@ public class PlayerCar : Car
 
 	void UpdateCarSkin(){
 		int i = SaveManager.Instance.playerSkin - 1;
-		var b = carModel.GetComponentInChildren<SkinnedMeshRenderer>();
+		var renderer = carModel.GetComponentInChildren<SkinnedMeshRenderer>();
 		// Material 1 holds the body texture and material 0 the face. The skin numbers are
 		// one-based, so one is subtracted for the array index.
-		b.sharedMaterials[1].mainTexture = carBodyTextures[i];
+		renderer.sharedMaterials[1].mainTexture = carBodyTextures[i];
 		i = SaveManager.Instance.emojiSkin - 1;
-		b.sharedMaterials[0].mainTexture = carFaceTextures[i];
+		renderer.sharedMaterials[0].mainTexture = carFaceTextures[i];
 	}
 
 	public override void DidDie()
