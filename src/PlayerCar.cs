@@ -28,7 +28,7 @@ public class PlayerCar : Car
 		ca = Camera.main;
 		safePositionPadding = 2;
 		//用相机在x,z轴上的旋转角计算tan值，再乘以相机到玩家的距离
-		float distance = Mathf.Tan((90 - ca.transform.rotation.eulerAngles.x) * Mathf.PI / 180) * cameraDistance;
+		float distance = Mathf.Tan((90 - ca.transform.rotation.eulerAngles.x) * Mathf.Deg2Rad) * cameraDistance;
 		ca.transform.position = new Vector3(transform.position.x, cameraDistance, transform.position.z - distance - cameraOffset);
 	
 		// The camera offset is fixed once here and kept for the rest of play.
@@ -169,7 +169,7 @@ public class PlayerCar : Car
 		{
 			return;
 		}
-		float angle = Mathf.Atan(d.x / d.y) * 180 / Mathf.PI;
+		float angle = Mathf.Atan(d.x / d.y) * Mathf.Rad2Deg;
 		// Atan covers only -90 to 90 degrees; a downward drag adds 180 to face the lower half.
 		if (d.y < 0)
 		{
@@ -197,7 +197,7 @@ public class PlayerCar : Car
 			ca.transform.DORotate(new Vector3(newRotate, 0, 0),1.5f).SetEase(Ease.OutCirc);	
 			// Moves the camera to a 66 degree pitch at height 35 over the arena centre, set back
 			// by tan(24)*35, about 15.6.
-			float distance = Mathf.Tan((90 - newRotate) * Mathf.PI / 180) * newHeight;
+			float distance = Mathf.Tan((90 - newRotate) * Mathf.Deg2Rad) * newHeight;
 			Vector3 newPosition = new Vector3(0, newHeight, -distance - cameraOffset);
 			ca.transform.DOMove(newPosition, 1.5f).SetEase(Ease.OutCirc);
 		}
