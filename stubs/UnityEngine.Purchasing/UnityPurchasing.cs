@@ -117,12 +117,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        public Product purchasedProduct { get; private set; }
-
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
     }
 
     public class StandardPurchasingModule
@@ -218,7 +212,7 @@ namespace UnityEngine.Purchasing
                 return;
             }
             Debug.Log("FakeStore: purchased " + product.definition.id);
-            listener.ProcessPurchase(new PurchaseEventArgs(product));
+            listener.ProcessPurchase(new PurchaseEventArgs());
         }
 
         public T GetExtension<T>() where T : IStoreExtension
